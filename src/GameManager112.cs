@@ -229,7 +229,7 @@ public class GameManager112 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, I
 			else
 			{
 				new AlertContainer("小数位限制在0~10", true);
-				popItems[2].setElement(SettingParas.Decimal + string.Empty);
+				popItems[1].setElement(SettingParas.Decimal + string.Empty);
 			}
 		}
 	}

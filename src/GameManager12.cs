@@ -136,7 +136,7 @@ public class GameManager12 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
 			else
 			{
 				new AlertContainer("小数位限制在0~10", true);
-				popItems[2].setElement(SettingParas.Decimal + string.Empty);
+				popItems[1].setElement(SettingParas.Decimal + string.Empty);
 			}
 		}
 	}

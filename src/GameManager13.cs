@@ -138,7 +138,7 @@ public class GameManager13 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
 			else
 			{
 				new AlertContainer("小数位限制在0~10", true);
-				popItems[2].setElement(SettingParas.Decimal + string.Empty);
+				popItems[1].setElement(SettingParas.Decimal + string.Empty);
 			}
 		}
 	}

@@ -312,8 +312,8 @@ IExtendCtrl
             {
                 new AlertContainer("小数位限制在0~10", true);
                 // Restores the shown value after a rejected entry, using the decimals item at
-                // index 2.
-                popItems[2].setElement(string.Empty + SettingParas.Decimal);
+                // index 1.
+                popItems[1].setElement(string.Empty + SettingParas.Decimal);
             }
         }
     }

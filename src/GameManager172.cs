@@ -142,7 +142,7 @@ IClearCtrl
 
     /// <summary>
     /// Non-numeric text is ignored; accepted values are 0 to 10, and a rejection restores the shown
-    /// value at popItems[2].
+    /// value at popItems[1].
     /// </summary>
     private void settingsInputEnded(string valueStr)
     {
@@ -157,7 +157,7 @@ IClearCtrl
             else
             {
                 new AlertContainer("小数位限制在0~10", true);
-                popItems[2].setElement(string.Empty + SettingParas.Decimal);
+                popItems[1].setElement(string.Empty + SettingParas.Decimal);
             }
         }
     }

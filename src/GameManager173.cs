@@ -142,7 +142,7 @@ IClearCtrl
     }
 
     /// <summary>
-    /// Ignores non-numeric text; accepted values are 0 to 10, and a rejection restores popItems[2]
+    /// Ignores non-numeric text; accepted values are 0 to 10, and a rejection restores popItems[1]
     /// to the current decimals.
     /// </summary>
     private void settingsInputEnded(string valueStr)
@@ -158,7 +158,7 @@ IClearCtrl
             else
             {
                 new AlertContainer("小数位限制在0~10", true);
-                popItems[2].setElement(string.Empty + SettingParas.Decimal);
+                popItems[1].setElement(string.Empty + SettingParas.Decimal);
             }
         }
     }
