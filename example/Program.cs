@@ -17,7 +17,7 @@ namespace Example
             Console.OutputEncoding = System.Text.Encoding.UTF8;
             EngineHost.sceneBuilder = Scenes.build;
             SceneManager.LoadScene("MainScene");
-            EngineHost.RunFrame(frameTime);
+            frame();
             string line;
             while ((line = Console.ReadLine()) != null && line.Trim() != "quit")
             {
@@ -34,12 +34,24 @@ namespace Example
                 {
                     Console.WriteLine("? " + e.Message);
                 }
-                EngineHost.RunFrame(frameTime);
+                frame();
                 Console.WriteLine("-- " + line.Trim());
                 foreach (string text in screen())
                 {
                     Console.WriteLine(text);
                 }
+            }
+        }
+
+        /// <summary>
+        /// Runs a frame, and one more when a scene load is pending, so the new scene shows.
+        /// </summary>
+        public static void frame()
+        {
+            EngineHost.RunFrame(frameTime);
+            if (EngineHost.pendingScene != null)
+            {
+                EngineHost.RunFrame(frameTime);
             }
         }
 

@@ -31,11 +31,16 @@ namespace UnityEngine.UI
     }
 
     /// <summary>Setting text fires nothing; the host ends an edit with onEndEdit.Invoke(text).</summary>
-    public class InputField : MonoBehaviour
+    /// <summary>Takes drags itself (for text selection), so they don't reach a parent ScrollRect.</summary>
+    public class InputField : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler
     {
         public string text = string.Empty;
         public UnityEvent<string> onEndEdit = new UnityEvent<string>();
         public Text textComponent;
+
+        public void OnBeginDrag(PointerEventData eventData) { }
+        public void OnDrag(PointerEventData eventData) { }
+        public void OnEndDrag(PointerEventData eventData) { }
     }
 
     public class Toggle : MonoBehaviour, IPointerClickHandler

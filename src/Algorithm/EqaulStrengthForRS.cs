@@ -41,11 +41,6 @@ namespace Algorithm
             return n * Math.PI * d * d / 4 * fy;
         }
 
-        bool isValid
-        {
-            get { return unitForce > 0; }
-        }
-
         public override void calculation()
         {
             fy1 = steelFy(barType1, fy1);
@@ -56,7 +51,7 @@ namespace Algorithm
             F3 = isTwoType ? force(n3, d3, fy3) : 0;
             isOK = F2 + F3 >= F1 * (1 - 1e-12);
             double rest = isTwoType ? F1 - F2 : F1;
-            nNeeded = isValid ? (int)Math.Max(0, Math.Ceiling(rest / unitForce - 1e-9)) : 0;
+            nNeeded = (int)Math.Max(0, Math.Ceiling(rest / unitForce - 1e-9));
         }
 
         static string kN(double f)
@@ -71,10 +66,6 @@ namespace Algorithm
 
         public override List<string> simpleResultOutput()
         {
-            if (!isValid)
-            {
-                return new List<string> { "代换钢筋直径及强度应大于0" };
-            }
             return new List<string> { isOK ? "满足等强度代换" : "不满足等强度代换", "需 " + neededStr };
         }
 
@@ -98,12 +89,9 @@ namespace Algorithm
                 sum = "F2 + F3";
             }
             lines.Add(sum + (isOK ? " ≥ F1，满足等强度代换" : " < F1，不满足等强度代换"));
-            if (isValid)
-            {
-                string i = isTwoType ? "3" : "2";
-                lines.Add("所需根数 n" + i + " = " + (isTwoType ? "(F1 − F2)" : "F1") + "/(πd" + i + "²/4·fy" + i + ") = "
-                    + kN(isTwoType ? F1 - F2 : F1) + "/" + kN(unitForce) + "，取 " + neededStr);
-            }
+            string i = isTwoType ? "3" : "2";
+            lines.Add("所需根数 n" + i + " = " + (isTwoType ? "(F1 − F2)" : "F1") + "/(πd" + i + "²/4·fy" + i + ") = "
+                + kN(isTwoType ? F1 - F2 : F1) + "/" + kN(unitForce) + "，取 " + neededStr);
             lines.Add("代换后尚应满足构造要求（最小配筋率、间距、锚固及搭接长度等）");
             lines.Add("（GB50010-2010 第4.2.8条）");
             return lines;

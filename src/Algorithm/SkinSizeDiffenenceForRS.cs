@@ -25,11 +25,6 @@ namespace Algorithm
         //切线长所用半径：外皮为 R+d
         protected virtual double radius { get { return R + d; } }
 
-        bool isAngleRight
-        {
-            get { return a > 0 && a < 180; }
-        }
-
         public override void calculation()
         {
             result = 2 * radius * Math.Tan(a / 2 * Math.PI / 180) - Math.PI * (R + d / 2) * a / 180;
@@ -37,10 +32,6 @@ namespace Algorithm
 
         public override List<string> simpleResultOutput()
         {
-            if (!isAngleRight)
-            {
-                return new List<string> { title, "弯折角度应大于0°且小于180°" };
-            }
             return new List<string> { title, "Δ = " + MathTools.RoundStr(result, true) + "mm" };
         }
 
@@ -54,11 +45,6 @@ namespace Algorithm
                 "弯弧内半径 R = " + num(R) + "mm",
                 "Δ = 2" + radiusStr + "·tan(a/2) − π(R+d/2)·a/180"
             };
-            if (!isAngleRight)
-            {
-                lines.Add("弯折角度应大于0°且小于180°");
-                return lines;
-            }
             lines.Add("= 2×" + num(radius) + "×tan" + num(a / 2) + "° − π×" + num(R + d / 2) + "×" + num(a) + "/180");
             lines.Add("= " + MathTools.RoundStr(2 * radius * Math.Tan(a / 2 * Math.PI / 180), true) + " − "
                 + MathTools.RoundStr(Math.PI * (R + d / 2) * a / 180, true));

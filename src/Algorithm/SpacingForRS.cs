@@ -19,24 +19,15 @@ namespace Algorithm
         //计算结果：代换钢筋的最大间距（mm）
         public double s2;
 
-        bool isValid
-        {
-            get { return d1 > 0 && fy1 > 0; }
-        }
-
         public override void calculation()
         {
             fy1 = steelFy(barType1, fy1);
             fy2 = steelFy(barType2, fy2);
-            s2 = isValid ? s1 * d2 * d2 * fy2 / (d1 * d1 * fy1) : 0;
+            s2 = s1 * d2 * d2 * fy2 / (d1 * d1 * fy1);
         }
 
         public override List<string> simpleResultOutput()
         {
-            if (!isValid)
-            {
-                return new List<string> { "原钢筋直径及强度应大于0" };
-            }
             return new List<string> { "代换钢筋间距", "s2 ≤ " + MathTools.RoundStr(s2, true) + "mm" };
         }
 
@@ -49,15 +40,8 @@ namespace Algorithm
                 "单位宽度承载力相等：d2²·fy2/s2 ≥ d1²·fy1/s1",
                 "s2 ≤ s1·d2²·fy2/(d1²·fy1)"
             };
-            if (isValid)
-            {
-                lines.Add("= " + num(s1) + "×" + num(d2) + "²×" + num(fy2) + "/(" + num(d1) + "²×" + num(fy1) + ")");
-                lines.Add("= " + MathTools.RoundStr(s2, true) + "mm");
-            }
-            else
-            {
-                lines.Add("原钢筋直径及强度应大于0");
-            }
+            lines.Add("= " + num(s1) + "×" + num(d2) + "²×" + num(fy2) + "/(" + num(d1) + "²×" + num(fy1) + ")");
+            lines.Add("= " + MathTools.RoundStr(s2, true) + "mm");
             lines.Add("代换后尚应满足构造要求（最小配筋率、间距、锚固及搭接长度等）");
             lines.Add("（GB50010-2010 第4.2.8条）");
             return lines;
