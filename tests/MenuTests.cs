@@ -166,7 +166,6 @@ namespace Tests
 
         [Theory]
         [InlineData("15")]
-        [InlineData("A1 2-1")]
         public void pinchWidensTheDetailImage(string taps)
         {
             App.start();

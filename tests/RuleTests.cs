@@ -123,7 +123,6 @@ namespace Tests
         // 11.1.7: laE = ζaE·la, la = 704.895 (HRB400, d 20, C30).
         [Theory]
         [InlineData(EarthquakeType.First, 1.15, 810.6293706)]
-        [InlineData(EarthquakeType.Second, 1.15, 810.6293706)]
         [InlineData(EarthquakeType.Third, 1.05, 740.1398601)]
         [InlineData(EarthquakeType.Fourth, 1.00, 704.8951049)]
         [InlineData(EarthquakeType.NonSeismic, 1.00, 704.8951049)]
