@@ -2,6 +2,7 @@
 // GameScene and GameScene3 and wires their buttons; it holds no app logic.
 using UnityEngine;
 using UnityEngine.UI;
+using InterfaceClass;
 
 namespace Example
 {
@@ -21,12 +22,7 @@ namespace Example
 
         static GameObject child(GameObject parent, string name)
         {
-            GameObject obj = new GameObject(name);
-            if (parent != null)
-            {
-                obj.transform.SetParent(parent.transform);
-            }
-            return obj;
+            return StaticFunctions.createChild(parent == null ? null : parent.transform, name);
         }
 
         static T child<T>(GameObject parent, string name) where T : Component

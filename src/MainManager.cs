@@ -34,7 +34,7 @@ public class MainManager : MonoBehaviour
 
     void Start()
     {
-        doc = loadXml("Xmls/MainScene");
+        doc = "Xmls/MainScene".getXmlInResources();
         content = GameObject.Find("Canvas/MainContainer/ScrollRect/Content").transform;
         //第一个方块为收藏
         firstItem = new MainSceneItem(content.Find("FirstItem").gameObject);
@@ -50,13 +50,6 @@ public class MainManager : MonoBehaviour
         {
             returnBtnClicked();
         }
-    }
-
-    XmlDocument loadXml(string path)
-    {
-        XmlDocument xml = new XmlDocument();
-        xml.LoadXml(Resources.Load<TextAsset>(path).text);
-        return xml;
     }
 
     /// <summary>
@@ -144,7 +137,7 @@ public class MainManager : MonoBehaviour
     public void loadSmallItemsList(string xmlName)
     {
         clearItems();
-        XmlNodeList rows = loadXml("Xmls/" + xmlName).DocumentElement.SelectNodes("Item");
+        XmlNodeList rows = ("Xmls/" + xmlName).getXmlInResources().DocumentElement.SelectNodes("Item");
         for (int i = 0; i < rows.Count; i++)
         {
             new ResultItem(rows[i], i);
@@ -237,7 +230,7 @@ public class MainManager : MonoBehaviour
         if (root.HasAttribute("NodeIndex"))
         {
             GameManagerHelper.NodeIndex = int.Parse(root.GetAttribute("NodeIndex"));
-            GameManagerHelper.node = loadXml("Xmls/" + node.GetAttribute("Xml")).DocumentElement.SelectNodes("Item")[GameManagerHelper.NodeIndex];
+            GameManagerHelper.node = ("Xmls/" + node.GetAttribute("Xml")).getXmlInResources().DocumentElement.SelectNodes("Item")[GameManagerHelper.NodeIndex];
         }
         SceneManager.LoadScene(root.HasAttribute("Scene") ? root.GetAttribute("Scene") : "GameScene");
     }

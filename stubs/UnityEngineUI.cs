@@ -68,8 +68,6 @@ namespace UnityEngine.UI
 
         public List<OptionData> options = new List<OptionData>();
         public Text captionText;
-        /// <summary>When null, the child named "Template" is used.</summary>
-        public RectTransform template;
         public UnityEvent<int> onValueChanged = new UnityEvent<int>();
         int m_value;
 
@@ -100,7 +98,7 @@ namespace UnityEngine.UI
         {
             Transform open = transform.Find("Dropdown List");
             if (!(open is null)) { Destroy(open.gameObject); return; }
-            Transform tmpl = template != null ? template : transform.Find("Template");
+            Transform tmpl = transform.Find("Template");
             if (tmpl is null) { Debug.LogError("Dropdown " + name + " has no Template"); return; }
 
             GameObject list = Instantiate(tmpl.gameObject);

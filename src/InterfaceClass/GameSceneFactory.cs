@@ -20,9 +20,7 @@ namespace InterfaceClass
         /// </summary>
         public static GameItem[] createGameScene(string path)
         {
-            XmlDocument doc = new XmlDocument();
-            doc.LoadXml(Resources.Load<TextAsset>(path).text);
-            XmlNodeList nodes = doc.SelectNodes("Scene/Items/Item");
+            XmlNodeList nodes = path.getXmlInResources().SelectNodes("Scene/Items/Item");
 
             scrollRect = GameObject.Find("Canvas/MainContainer/ScrollRect").GetComponent<ScrollRect>();
             GameItem[] items = new GameItem[nodes.Count];

@@ -15,9 +15,7 @@ namespace InterfaceClass
         /// </summary>
         public static PopContainerItem[] createPopItems(string path)
         {
-            XmlDocument doc = new XmlDocument();
-            doc.LoadXml(Resources.Load<TextAsset>(path).text);
-            XmlNodeList nodes = doc.SelectNodes("Scene/PopItems/Item");
+            XmlNodeList nodes = path.getXmlInResources().SelectNodes("Scene/PopItems/Item");
 
             //弹出框平时隐藏，只能从Canvas往下找
             Transform content = GameObject.Find("Canvas").transform.Find("PopContainer/Content");

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Xml;
 using UnityEngine;
 
 namespace InterfaceClass
@@ -14,6 +15,16 @@ namespace InterfaceClass
         public static Sprite getSpriteInResources(this string path)
         {
             return Resources.Load<Sprite>(path);
+        }
+
+        /// <summary>
+        /// 读取Resources中的Xml文件
+        /// </summary>
+        public static XmlDocument getXmlInResources(this string path)
+        {
+            XmlDocument doc = new XmlDocument();
+            doc.LoadXml(Resources.Load<TextAsset>(path).text);
+            return doc;
         }
 
         /// <summary>
