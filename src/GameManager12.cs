@@ -179,9 +179,7 @@ public class GameManager12 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
 		items[1].value = ((XmlAttribute)attributes["fyk"]).Value;
 		items[2].value = ((XmlAttribute)attributes["fstk"]).Value;
 		items[3].value = ((XmlAttribute)attributes["fy"]).Value;
-		// Items 3 and 4 both take "fy", so the tensile and compressive design values always show
-		// the same number.
-		items[4].value = ((XmlAttribute)attributes["fy"]).Value;
+		items[4].value = ((XmlAttribute)attributes["fyc"]).Value;
 		items[5].value = ((XmlAttribute)attributes["Es"]).Value;
 	}
 	

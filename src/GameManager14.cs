@@ -153,18 +153,17 @@ public class GameManager14 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
 			str = num2 + string.Empty;
 			double num3 = 0;
 			double.TryParse(items[2].value, out num3);
-			// A bar-related input larger than the table value wins. Input that does not parse
-			// counts as 0.
-			if (num < num3)
-			{
-				num = num3;
-			}
-			// items[4] options 0–2 add 5 mm. For example, table 20 with input 25 gives 25 + 5 = 30
-			// mm.
+			// items[4] options 0–2 (C25 and below) add 5 mm to the table value.
 			if (items[4].selectedIndex <= 2)
 			{
 				str += "+5";
 				num += 5;
+			}
+			// A bar diameter larger than the table value (with its 5 mm) wins. Input that does not
+			// parse counts as 0.
+			if (num < num3)
+			{
+				num = num3;
 			}
 			// Design-life option 3: in environment 一 the cover becomes at least 1.4 × the table
 			// value (15 → 21). Other environments replace the formula with a note, but the number

@@ -209,14 +209,14 @@ public class GameManager162 : MonoBehaviour,IReturnCtrl,IHelpCtrl,ISetCtrl,ISave
 
         if (mode == SceneMode.InputData)
         { 
+            // 未付费时同计算按钮，只弹出购买窗口
+            if (!SettingParas.isSeniorAccount) { calculateBtnClicked(); return; }
             mode = SceneMode.BigResultOutput;
             container1.SetActive(false);
             container2.SetActive(true);
             inputField.gameObject.SetActive(true);
 
             image.sprite = StaticFunctions.getSpriteInResources("Pics/UIPics/ShrinkBtnImage");
-            // If the account is not paid, computeClass can still be null here when resultOutput is
-            // called.
             calculateBtnClicked();
             //结果输出
             inputField.text = StaticFunctions.invertListStrsToStr(computeClass.resultOutput());

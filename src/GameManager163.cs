@@ -221,13 +221,14 @@ IExtendCtrl
 
         if (mode == SceneMode.InputData)
         {
+            // 未付费时同计算按钮，只弹出购买窗口
+            if (!SettingParas.isSeniorAccount) { calculateBtnClicked(); return; }
             mode = SceneMode.BigResultOutput;
             scrollRect.SetActive(false);
             scrollRect2.SetActive(true);
             inputField.gameObject.SetActive(true);
             image.sprite = StaticFunctions.getSpriteInResources("Pics/UIPics/ShrinkBtnImage");
-            // Must run before resultOutput is read, since it fills computeClass; without purchase
-            // it returns early and computeClass may still be unset.
+            // Must run before resultOutput is read, since it fills computeClass.
             calculateBtnClicked();
             inputField.text = StaticFunctions.invertListStrsToStr(computeClass.resultOutput());
         }

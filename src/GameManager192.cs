@@ -208,6 +208,8 @@ IReturnCtrl, IHelpCtrl, ISetCtrl, ISaveCtrl, ICalculateCtrl, IExtendCtrl
 
         if (this.mode == SceneMode.InputData)
         {
+            // 未付费时同计算按钮，只弹出购买窗口
+            if (!SettingParas.isSeniorAccount) { calculateBtnClicked(); return; }
             // Mode must change before calculateBtnClicked so that Return takes the collapse path
             // while the expanded view shows.
             mode = SceneMode.BigResultOutput;

@@ -75,7 +75,7 @@ namespace Tests
 
         // GB50010-2010 table 4.2.2-1 (fyk, fstk), 4.2.3-1 (fy, fy'), 4.2.5 (Es).
         [Theory]
-        [InlineData("Row3", "HRB400", "400", "540", "360", "360", "2.00E5")]
+        [InlineData("Row6", "HRB500", "500", "630", "435", "410", "2.00E5")]
         public void steelGradeRowShowsItsValues(string row, string name, string fyk, string fstk, string fy, string fyc, string es)
         {
             App.start();
@@ -158,7 +158,7 @@ namespace Tests
         [Fact]
         public void coverIsCalculated()
         {
-            // 二a, beam: table 8.2.1 gives 25 mm; C25 (≤ C25) adds 5 mm; d 20 < 25: c = 30 mm.
+            // 二a, beam: table 8.2.1 gives 25 mm; C25 (≤ C25) adds 5 mm; d 20 < 30: c = 30 mm.
             App.start();
             run("14;Row1;Item1/Dropdown#1;CalculateBtn");
             Assert.Equal("二a", App.text("Item0/Dropdown/Label"));
@@ -279,6 +279,9 @@ namespace Tests
             Assert.True(toast("购买未完成"));
             Assert.False(App.exists("AlertWindow"));
             Assert.Equal(string.Empty, App.result);
+            // The extend button asks to buy in the same way and throws nothing.
+            App.tap("BottomContainer/Button");
+            Assert.True(App.exists("AlertWindow/Button1"));
             App.noErrors();
         }
 

@@ -55,6 +55,7 @@ namespace Tests
         [Theory]
         [InlineData(1, 1, "10", 2, 2, "25+5\n=30mm")]   // C25: table + 5
         [InlineData(0, 0, "25", 2, 3, "15\n=25mm")]     // d > table value: d
+        [InlineData(0, 0, "25", 2, 2, "15+5\n=25mm")]   // C25, d > table + 5: d
         [InlineData(0, 0, "10", 3, 3, "15×1.4\n=21mm")] // 100 years, 一: 1.4 × 15
         [InlineData(0, 1, "10", 3, 3, "20×1.4\n=28mm")] // 100 years, 一: 1.4 × 20
         [InlineData(0, 0, "25", 3, 3, "15\n=25mm")]     // 100 years, 一: d 25 > 21
