@@ -269,11 +269,15 @@ namespace Tests
             App.noErrors();
         }
 
-        [Fact]
-        public void unpaidCalculatorAsksToBuyAndGivesNoResult()
+        [Theory]
+        [InlineData("162")]
+        [InlineData("163")]
+        [InlineData("A2;C19;192")]
+        [InlineData("A2;C19;193")]
+        public void unpaidCalculatorAsksToBuyAndGivesNoResult(string path)
         {
             App.start();
-            run("162;CalculateBtn");
+            run(path + ";CalculateBtn");
             Assert.True(App.exists("AlertWindow/Button1"));
             App.tap("AlertWindow/Button1");
             Assert.True(toast("购买未完成"));
