@@ -149,7 +149,7 @@ public class GameManager112 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, I
 				// Weight = length (m) × unit mass "m" (kg/m) × count. For example, 6 × 2.47 × 10 =
 				// 148.2 kg = 0.1482 t. A count that does not parse gives 0 kg.
 				int.TryParse(items[20].value,out count);
-				double m = double.Parse(((XmlAttribute)attributrs["m"]).Value);
+				double m = double.Parse(attributrs["m"].Value);
 				double mWeight = inputValue * m * count;
 				double mWeight2 = mWeight / 1000;
 				str = "钢筋重量为\n"+ MathTools.RoundStr(mWeight, true) +"kg\n=" + MathTools.RoundStr(mWeight2, true) + "吨";
@@ -186,7 +186,7 @@ public class GameManager112 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, I
 		}
 		// The label is cleared first so DOText types the whole result in over 1 second.
 		resultLb.text = string.Empty;
-		resultLb.DOText(str.ToString(), 1f);
+		resultLb.DOText(str, 1f);
 	}
 
 	public void clearBtnClicked()
@@ -248,7 +248,7 @@ public class GameManager112 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, I
 		else
 		{
 			// When no name is given, the bookmark is named from the nominal diameter D.
-			saveElement.SetAttribute("FileName", "钢筋d=" + ((XmlAttribute)attributrs["D"]).Value );
+			saveElement.SetAttribute("FileName", "钢筋d=" + attributrs["D"].Value );
 		}
 		saveElement.SetAttribute("Type", currentName);
 		saveElement.SetAttribute("TypeStr", m_typeStr);
@@ -274,7 +274,7 @@ public class GameManager112 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, I
 		items[7].setElementSpecialSize();
 		// D is divided by 10 before use, so the properties below are in cm units. For example, D =
 		// 20 gives diameter 2, A = π·2²/4 ≈ 3.1416, and W = 2·I/2 = I.
-		double diameter = double.Parse(((XmlAttribute)attributes["D"]).Value) / 10;
+		double diameter = double.Parse(attributes["D"].Value) / 10;
 
 		A = Math.PI * diameter * diameter / 4;
 		// A round section is symmetric, so the x and y properties are equal.
@@ -294,16 +294,16 @@ public class GameManager112 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, I
 	/// </summary>
 	private void propertyCalculate()
 	{
-		items[1].value = MathTools.RoundStr(UnitTools.ConvertLength(double.Parse(((XmlAttribute)attributrs["D"]).Value), LengthUnit.mm), true);
+		items[1].value = MathTools.RoundStr(UnitTools.ConvertLength(double.Parse(attributrs["D"].Value), LengthUnit.mm), true);
 		items[1].setUnitLbContent(UnitTools.SectionSizeUnitStr);
-		items[2].value = MathTools.RoundStr(UnitTools.ConvertLength(double.Parse(((XmlAttribute)attributrs["d"]).Value), LengthUnit.mm), true);
+		items[2].value = MathTools.RoundStr(UnitTools.ConvertLength(double.Parse(attributrs["d"].Value), LengthUnit.mm), true);
 		items[2].setUnitLbContent(UnitTools.SectionSizeUnitStr);
-		items[3].value = MathTools.RoundStr(UnitTools.ConvertLength(double.Parse(((XmlAttribute)attributrs["h"]).Value), LengthUnit.mm), true);
+		items[3].value = MathTools.RoundStr(UnitTools.ConvertLength(double.Parse(attributrs["h"].Value), LengthUnit.mm), true);
 		items[3].setUnitLbContent(UnitTools.SectionSizeUnitStr);
 
 		items[5].value = MathTools.RoundStr(UnitTools.ConvertLength2(A, LengthUnit.cm), true);
 		items[5].setUnitLbContent(UnitTools.SectionAreaUnitStr + "²");
-		items[7].value = MathTools.RoundStr(UnitTools.ConvertMass(double.Parse(((XmlAttribute)attributrs["m"]).Value), MassUnit.kg), true);
+		items[7].value = MathTools.RoundStr(UnitTools.ConvertMass(double.Parse(attributrs["m"].Value), MassUnit.kg), true);
 		items[7].setUnitLbContent(UnitTools.MassUnitStr + "/m");
 
 

@@ -87,7 +87,7 @@ public class GameManager12 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
 		// This screen has no calculation, so the button only shows this fixed message.
 		String str = "无计算内容";
 		resultLb.text = string.Empty;
-		resultLb.DOText(str.ToString(), 1f);
+		resultLb.DOText(str, 1f);
 	}
 
 	public void clearBtnClicked()
@@ -175,12 +175,12 @@ public class GameManager12 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
 	private void loadGameItems(XmlNode node)
 	{
 		XmlAttributeCollection attributes =  node.Attributes;
-		items[0].value = ((XmlAttribute)attributes["name"]).Value;
-		items[1].value = ((XmlAttribute)attributes["fyk"]).Value;
-		items[2].value = ((XmlAttribute)attributes["fstk"]).Value;
-		items[3].value = ((XmlAttribute)attributes["fy"]).Value;
-		items[4].value = ((XmlAttribute)attributes["fyc"]).Value;
-		items[5].value = ((XmlAttribute)attributes["Es"]).Value;
+		items[0].value = attributes["name"].Value;
+		items[1].value = attributes["fyk"].Value;
+		items[2].value = attributes["fstk"].Value;
+		items[3].value = attributes["fy"].Value;
+		items[4].value = attributes["fyc"].Value;
+		items[5].value = attributes["Es"].Value;
 	}
 	
 }

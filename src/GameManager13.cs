@@ -89,7 +89,7 @@ public class GameManager13 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
 		// This screen has no calculation, so the button only shows this fixed message.
 		String str = "无计算内容";
 		resultLb.text = string.Empty;
-		resultLb.DOText(str.ToString(), 1f);
+		resultLb.DOText(str, 1f);
 	}
 
 	public void clearBtnClicked()
@@ -179,13 +179,13 @@ public class GameManager13 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
 		XmlAttributeCollection attributes =  node.Attributes;
 		// Every attribute read here must exist on the node, or the cast value is null and .Value
 		// throws.
-		items[0].value = ((XmlAttribute)attributes["name"]).Value;
-		items[1].value = ((XmlAttribute)attributes["fck"]).Value;
-		items[2].value = ((XmlAttribute)attributes["ftk"]).Value;
-		items[3].value = ((XmlAttribute)attributes["fc"]).Value;
-		items[4].value = ((XmlAttribute)attributes["ft"]).Value;
-		items[5].value = ((XmlAttribute)attributes["Ec"]).Value;
-		items[6].value = ((XmlAttribute)attributes["Ecf"]).Value;
+		items[0].value = attributes["name"].Value;
+		items[1].value = attributes["fck"].Value;
+		items[2].value = attributes["ftk"].Value;
+		items[3].value = attributes["fc"].Value;
+		items[4].value = attributes["ft"].Value;
+		items[5].value = attributes["Ec"].Value;
+		items[6].value = attributes["Ecf"].Value;
 	}
 	
 }

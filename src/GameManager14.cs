@@ -187,7 +187,7 @@ public class GameManager14 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
 			str = str + "\n=" + MathTools.RoundStr(num, false) + "mm";
 		}
 		resultLb.text = string.Empty;
-		resultLb.DOText(str.ToString(), 1f);
+		resultLb.DOText(str, 1f);
 	}
 
 	public void clearBtnClicked()
@@ -298,7 +298,7 @@ public class GameManager14 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
 		XmlAttributeCollection attributes =  node.Attributes;
 		// The XML environment class sets both the dropdown index and its text. An unlisted value
 		// leaves items[0] at its default.
-		switch(((XmlAttribute)attributes["Env"]).Value)
+		switch(attributes["Env"].Value)
 		{
 		case "一":
 			items[0].selectedIndex = 0;

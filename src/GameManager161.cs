@@ -127,7 +127,7 @@ public class GameManager161 : MonoBehaviour,IReturnCtrl,IHelpCtrl,ISetCtrl,ISave
         //钢筋类型
         reinforcementBasicAnchorageLength.barType = (SteelBarType)items[2].selectedIndex;
         //钢筋抗拉设计强度（N/mm2）
-        if (reinforcementBasicAnchorageLength.barType.ToString() == "UserDefine")
+        if (reinforcementBasicAnchorageLength.barType == SteelBarType.UserDefine)
         {
             // fy is only overwritten for a user-defined steel grade; otherwise the algorithm's own
             // value for the grade is kept.
@@ -143,7 +143,7 @@ public class GameManager161 : MonoBehaviour,IReturnCtrl,IHelpCtrl,ISetCtrl,ISave
             reinforcementBasicAnchorageLength.concreteType = (ConcreteType)items[4].selectedIndex;
         }
         //混凝土抗拉设计强度（N/mm2）
-        if (reinforcementBasicAnchorageLength.concreteType.ToString() == "UserDefine")
+        if (reinforcementBasicAnchorageLength.concreteType == ConcreteType.UserDefine)
         {
             reinforcementBasicAnchorageLength.ft = StaticFunctions.invertStrToDouble(items[5].value, ref isError);
         }           
@@ -162,7 +162,7 @@ public class GameManager161 : MonoBehaviour,IReturnCtrl,IHelpCtrl,ISetCtrl,ISave
         resultLb.text = string.Empty;
         // Clears the label first so that DOText types the new result in over one second instead of
         // morphing from the old text.
-        resultLb.DOText(resultStr.ToString(), 1f);
+        resultLb.DOText(resultStr, 1f);
     }
 
     public void extendBtnClicked()

@@ -134,7 +134,7 @@ public class GameManager162 : MonoBehaviour,IReturnCtrl,IHelpCtrl,ISetCtrl,ISave
         //钢筋类型
         reinforementAnchorageLength.barType = (SteelBarType)items[2].selectedIndex;
         //钢筋抗拉设计强度（N/mm2）
-        if (reinforementAnchorageLength.barType.ToString() == "UserDefine")
+        if (reinforementAnchorageLength.barType == SteelBarType.UserDefine)
         {
             reinforementAnchorageLength.fy = StaticFunctions.invertStrToDouble(items[3].value, ref isError);
         }
@@ -148,7 +148,7 @@ public class GameManager162 : MonoBehaviour,IReturnCtrl,IHelpCtrl,ISetCtrl,ISave
             reinforementAnchorageLength.concreteType = (ConcreteType)items[4].selectedIndex;
         }
         //混凝土抗拉设计强度（N/mm2）
-        if (reinforementAnchorageLength.concreteType.ToString() == "UserDefine")
+        if (reinforementAnchorageLength.concreteType == ConcreteType.UserDefine)
         {
             reinforementAnchorageLength.ft = StaticFunctions.invertStrToDouble(items[5].value, ref isError);
         }
@@ -195,7 +195,7 @@ public class GameManager162 : MonoBehaviour,IReturnCtrl,IHelpCtrl,ISetCtrl,ISave
         resultStr = StaticFunctions.invertListStrsToStr(computeClass.simpleResultOutput());
 
         resultLb.text = string.Empty;
-        resultLb.DOText(resultStr.ToString(), 1f);
+        resultLb.DOText(resultStr, 1f);
     }
 
     public void extendBtnClicked()

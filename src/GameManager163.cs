@@ -80,15 +80,15 @@ IExtendCtrl
         this.loadFile(SettingParas.fileName);
 
         //添加监听事件
-        items[3].addListiner(new UnityAction<int>(dropdowns2Changed));
-        items[5].addListiner(new UnityAction<int>(dropdowns3Changed));
-        items[9].addListiner(new UnityAction<int>(dropdowns6Changed));
+        items[3].addListiner(dropdowns2Changed);
+        items[5].addListiner(dropdowns3Changed);
+        items[9].addListiner(dropdowns6Changed);
 
         popItems = PopContainerFactory.createPopItems("Xmls/" + currentName);
         popItems[0].setElement(SettingParas.isShowUnit);
-        popItems[0].addListiner(new UnityAction<bool>(settingsToggles1Changed));
+        popItems[0].addListiner(settingsToggles1Changed);
         popItems[1].setElement(SettingParas.Decimal + string.Empty);
-        popItems[1].addListiner(new UnityAction<string>(settingsInputEnded));
+        popItems[1].addListiner(settingsInputEnded);
     }
 
 
@@ -136,7 +136,7 @@ IExtendCtrl
         computeClass.barType = (Algorithm.SteelBarType)items[3].selectedIndex;
         // fy is read only for a user-defined bar type; otherwise the algorithm keeps its own
         // value.
-        if (computeClass.barType.ToString() == "UserDefine")
+        if (computeClass.barType == Algorithm.SteelBarType.UserDefine)
         {
             computeClass.fy = StaticFunctions.invertStrToDouble(items[4].value, ref isAvailable);
         }
@@ -150,7 +150,7 @@ IExtendCtrl
         {
             computeClass.concreteType = (Algorithm.ConcreteType)items[5].selectedIndex;
         }
-        if (computeClass.concreteType.ToString() == "UserDefine")
+        if (computeClass.concreteType == Algorithm.ConcreteType.UserDefine)
         {
             computeClass.ft = StaticFunctions.invertStrToDouble(items[6].value, ref isAvailable);
         }
@@ -199,7 +199,7 @@ IExtendCtrl
 
 
         resultLb.text = string.Empty;
-        resultLb.DOText(resultStrs.ToString(), 1);
+        resultLb.DOText(resultStrs, 1);
     }
     private Algorithm.BasicClass computeClass;
 

@@ -65,9 +65,9 @@ IClearCtrl
         this.loadFile(SettingParas.fileName);
         popItems = PopContainerFactory.createPopItems("Xmls/" + currentName);
         popItems[0].setElement(SettingParas.isShowUnit);
-        popItems[0].addListiner(new UnityAction<bool>(settingsToggles1Changed));
+        popItems[0].addListiner(settingsToggles1Changed);
         popItems[1].setElement(SettingParas.Decimal + string.Empty);
-        popItems[1].addListiner(new UnityAction<string>(settingsInputEnded));
+        popItems[1].addListiner(settingsInputEnded);
     }
 
 
@@ -110,7 +110,7 @@ IClearCtrl
         resultStrs = StaticFunctions.invertListStrsToStr(computeClass.simpleResultOutput());
 
         resultLb.text = string.Empty;
-        resultLb.DOText(resultStrs.ToString(), 1);
+        resultLb.DOText(resultStrs, 1);
     }
 
 

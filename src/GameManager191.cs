@@ -191,7 +191,7 @@ IReturnCtrl, IHelpCtrl, ISetCtrl, ISaveCtrl, ICalculateCtrl, IExtendCtrl
         tempClass.barType1 = (SteelBarType)items[2].selectedIndex;  // Monitoring drop-down box changes, and you need to update a method
         // The fy value is read only for the UserDefine grade; other grades leave fy at the value
         // the new EqaulStrengthForRS instance holds.
-        if (tempClass.barType1.ToString() == "UserDefine")
+        if (tempClass.barType1 == SteelBarType.UserDefine)
         {
             tempClass.fy1 = items[3].value.invertStrToDouble(ref temp);
         }
@@ -208,7 +208,7 @@ IReturnCtrl, IHelpCtrl, ISetCtrl, ISaveCtrl, ICalculateCtrl, IExtendCtrl
         tempClass.d2 = items[5].value.invertStrToDouble(ref temp);
         tempClass.n2 = items[6].value.invertStrToDouble(ref temp);
         tempClass.barType2 = (SteelBarType)items[7].selectedIndex;
-        if (tempClass.barType2.ToString() == "UserDefine")
+        if (tempClass.barType2 == SteelBarType.UserDefine)
         {
             tempClass.fy2 = items[8].value.invertStrToDouble(ref temp);
         }
@@ -218,7 +218,7 @@ IReturnCtrl, IHelpCtrl, ISetCtrl, ISaveCtrl, ICalculateCtrl, IExtendCtrl
             tempClass.d3 = items[9].value.invertStrToDouble(ref temp);
             tempClass.n3 = items[10].value.invertStrToDouble(ref temp);
             tempClass.barType3 = (SteelBarType)items[11].selectedIndex;
-            if (tempClass.barType3.ToString() == "UserDefine")
+            if (tempClass.barType3 == SteelBarType.UserDefine)
             {
                 tempClass.fy3 = items[12].value.invertStrToDouble(ref temp);
             }
@@ -237,7 +237,7 @@ IReturnCtrl, IHelpCtrl, ISetCtrl, ISaveCtrl, ICalculateCtrl, IExtendCtrl
         // tweening from the old text.
         tempStr = computeClass.simpleResultOutput().invertListStrsToStr();
         resultLb.text = string.Empty;
-        resultLb.DOText(tempStr + string.Empty, 1f);
+        resultLb.DOText(tempStr, 1f);
     }
 
     //! Scaling button was clicked

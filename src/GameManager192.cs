@@ -193,7 +193,7 @@ IReturnCtrl, IHelpCtrl, ISetCtrl, ISaveCtrl, ICalculateCtrl, IExtendCtrl
         // The label is cleared first so DOText types the result in over 1 second rather than
         // tweening from the old text.
         resultLb.text = string.Empty;
-        resultLb.DOText(tempStr + string.Empty, 1f);
+        resultLb.DOText(tempStr, 1f);
     }
 
     //! Scaling button was clicked

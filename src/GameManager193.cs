@@ -186,13 +186,13 @@ IReturnCtrl, IHelpCtrl, ISetCtrl, ISaveCtrl, ICalculateCtrl, IExtendCtrl
         tempClass.barType1 = (SteelBarType)items[2].selectedIndex;  // Monitoring drop-down box changes, and you need to update a method
         // The fy value is read only for the UserDefine grade; other grades keep the SpacingForRS
         // default.
-        if (tempClass.barType1.ToString() == "UserDefine")
+        if (tempClass.barType1 == SteelBarType.UserDefine)
         {
             tempClass.fy1 = items[3].value.invertStrToDouble(ref temp);
         }
         tempClass.d2 = items[4].value.invertStrToDouble(ref temp);
         tempClass.barType2 = (SteelBarType)items[5].selectedIndex;
-        if (tempClass.barType2.ToString() == "UserDefine")
+        if (tempClass.barType2 == SteelBarType.UserDefine)
         {
             tempClass.fy2 = items[6].value.invertStrToDouble(ref temp);
         }
@@ -210,7 +210,7 @@ IReturnCtrl, IHelpCtrl, ISetCtrl, ISaveCtrl, ICalculateCtrl, IExtendCtrl
         // The label is cleared first so DOText types the result in over 1 second rather than
         // tweening from the old text.
         resultLb.text = string.Empty;
-        resultLb.DOText(tempStr + string.Empty, 1f);
+        resultLb.DOText(tempStr, 1f);
     }
 
     //! Scaling button was clicked

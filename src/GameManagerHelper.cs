@@ -394,7 +394,7 @@ public class GameManager111 : MonoBehaviour,InterfaceClass.IReturnCtrl,
         }
         // Cleared first so DOText types the result in from empty over one second.
         resultLb.text = string.Empty;
-        resultLb.DOText(str.ToString(), 1);
+        resultLb.DOText(str, 1);
     }
 
     public void clearBtnClicked()

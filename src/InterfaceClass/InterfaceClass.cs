@@ -153,12 +153,8 @@ namespace InterfaceClass
 
             ///第一句话设置初始的旋转变化效果，其中的三个参数分别是结束时旋转变化的大小
             ///变化的时间，以及变化的方式
-            TweenSettingsExtensions.From(
-            TweenSettingsExtensions.SetDelay(
-            TweenSettingsExtensions.SetRelative(
-            ShortcutExtensions.DORotate(this.obj.transform, new Vector3(180f, 0f, 0f),
-            SettingParas.duration, RotateMode.Fast)),
-            delayTime));
+            this.obj.transform.DORotate(new Vector3(180f, 0f, 0f), SettingParas.duration, RotateMode.Fast)
+                .SetRelative().SetDelay(delayTime).From();
 
             ///将label1与node中的label1关联
             this.setLabel1WhenSpecial();
