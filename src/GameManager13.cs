@@ -94,10 +94,8 @@ public class GameManager13 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
 
 	public void clearBtnClicked()
 	{
-		var o = items.GetEnumerator();
-		while( o.MoveNext())
+		foreach (GameItem item in items)
 		{
-			GameItem item = o.Current as GameItem;
 			item.playFadeAnimation();
 		}
 		resultLb.GetComponent<LabelCtrl>().playFadeAnimation2();
@@ -110,11 +108,8 @@ public class GameManager13 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
 	private void settingsToggles1Changed(bool value) 
 	{
 		SettingParas.isShowUnit = value;
-		var o = items.GetEnumerator();
-		while( o.MoveNext())
+		foreach (GameItem item in items)
 		{
-			
-			GameItem item = o.Current as GameItem;
 			item.setUnitLbActive(value);
 		}
 		new AlertContainer("参数设置成功", false);
