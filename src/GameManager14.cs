@@ -80,8 +80,8 @@ public class GameManager14 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
 		}
 		else
 		{
-			double num = 0;
-			double num2 =  0;
+			double cover = 0;
+			double tableCover =  0;
 			// Base cover in mm by environment (rows) and by items[1] (first option vs. other):
 			// 15/20, 20/25, 25/35, 30/40, 40/50.
 			switch (items[0].selectedIndex)
@@ -90,11 +90,11 @@ public class GameManager14 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
 				{
 					if (items[1].selectedIndex == 0)
 					{
-						num2 = 15;
+						tableCover = 15;
 					}
 					else
 					{
-						num2 = 20;
+						tableCover = 20;
 					}
 				}
 				break;
@@ -102,11 +102,11 @@ public class GameManager14 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
 				{
 					if (items[1].selectedIndex == 0)
 					{
-						num2 = 20;
+						tableCover = 20;
 					}
 					else
 					{
-						num2 = 25;
+						tableCover = 25;
 					}
 				}
 				break;
@@ -114,11 +114,11 @@ public class GameManager14 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
 				{
 					if (items[1].selectedIndex == 0)
 					{
-						num2 = 25;
+						tableCover = 25;
 					}
 					else
 					{
-						num2 = 35;
+						tableCover = 35;
 					}
 				}
 				break;
@@ -126,11 +126,11 @@ public class GameManager14 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
 				{
 					if (items[1].selectedIndex == 0)
 					{
-						num2 = 30;
+						tableCover = 30;
 					}
 					else
 					{
-						num2 = 40;
+						tableCover = 40;
 					}
 				}
 				break;
@@ -138,32 +138,32 @@ public class GameManager14 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
 				{
 					if (items[1].selectedIndex == 0)
 					{
-						num2 = 40;
+						tableCover = 40;
 					}
 					else
 					{
-						num2 = 50;
+						tableCover = 50;
 					}
 				}
 				break;
 			}
-			num = num2;
+			cover = tableCover;
 			// The shown formula starts from the table value even when a larger input replaces it
 			// below.
-			str = num2 + string.Empty;
-			double num3 = 0;
-			double.TryParse(items[2].value, out num3);
+			str = tableCover + string.Empty;
+			double d = 0;
+			double.TryParse(items[2].value, out d);
 			// items[4] options 0–2 (C25 and below) add 5 mm to the table value.
 			if (items[4].selectedIndex <= 2)
 			{
 				str += "+5";
-				num += 5;
+				cover += 5;
 			}
 			// A bar diameter larger than the table value (with its 5 mm) wins. Input that does not
 			// parse counts as 0.
-			if (num < num3)
+			if (cover < d)
 			{
-				num = num3;
+				cover = d;
 			}
 			// Design-life option 3: in environment 一 the cover becomes at least 1.4 × the table
 			// value (15 → 21). Other environments replace the formula with a note, but the number
@@ -172,10 +172,10 @@ public class GameManager14 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
 			{
 				if (items[0].selectedIndex == 0)
 				{
-					if (num < 1.4 * num2)
+					if (cover < 1.4 * tableCover)
 					{
 						str += "×1.4";
-						num = (1.4 * num2);
+						cover = (1.4 * tableCover);
 					}
 				}
 				else
@@ -184,7 +184,7 @@ public class GameManager14 : MonoBehaviour, IReturnCtrl, IHelpCtrl, ISetCtrl, IS
 				}
 			}	
 			// Cover is rounded with MathTools.RoundStr using false and shown in mm.
-			str = str + "\n=" + MathTools.RoundStr(num, false) + "mm";
+			str = str + "\n=" + MathTools.RoundStr(cover, false) + "mm";
 		}
 		resultLb.text = string.Empty;
 		resultLb.DOText(str, 1f);

@@ -183,17 +183,17 @@ IReturnCtrl, IHelpCtrl, ISetCtrl, ISaveCtrl, ICalculateCtrl, IExtendCtrl
         EqaulStrengthForRS tempClass = new EqaulStrengthForRS();
 
         // Assignment
-        bool temp = true;
+        bool isAvailable = true;
         // Every parse shares one flag; one bad field makes it false, and the value stored is
         // whatever invertStrToDouble returns for the bad text.
-        tempClass.d1 = items[0].value.invertStrToDouble(ref temp);
-        tempClass.n1 = items[1].value.invertStrToDouble(ref temp);
+        tempClass.d1 = items[0].value.invertStrToDouble(ref isAvailable);
+        tempClass.n1 = items[1].value.invertStrToDouble(ref isAvailable);
         tempClass.barType1 = (SteelBarType)items[2].selectedIndex;  // Monitoring drop-down box changes, and you need to update a method
         // The fy value is read only for the UserDefine grade; other grades leave fy at the value
         // the new EqaulStrengthForRS instance holds.
         if (tempClass.barType1 == SteelBarType.UserDefine)
         {
-            tempClass.fy1 = items[3].value.invertStrToDouble(ref temp);
+            tempClass.fy1 = items[3].value.invertStrToDouble(ref isAvailable);
         }
         // Index 0 of item 4 means two new bar groups; any other index means one, and items 9 to 12
         // are then skipped.
@@ -205,27 +205,27 @@ IReturnCtrl, IHelpCtrl, ISetCtrl, ISaveCtrl, ICalculateCtrl, IExtendCtrl
         {
             tempClass.isTwoType = false;
         }
-        tempClass.d2 = items[5].value.invertStrToDouble(ref temp);
-        tempClass.n2 = items[6].value.invertStrToDouble(ref temp);
+        tempClass.d2 = items[5].value.invertStrToDouble(ref isAvailable);
+        tempClass.n2 = items[6].value.invertStrToDouble(ref isAvailable);
         tempClass.barType2 = (SteelBarType)items[7].selectedIndex;
         if (tempClass.barType2 == SteelBarType.UserDefine)
         {
-            tempClass.fy2 = items[8].value.invertStrToDouble(ref temp);
+            tempClass.fy2 = items[8].value.invertStrToDouble(ref isAvailable);
         }
 
         if (tempClass.isTwoType)
         {
-            tempClass.d3 = items[9].value.invertStrToDouble(ref temp);
-            tempClass.n3 = items[10].value.invertStrToDouble(ref temp);
+            tempClass.d3 = items[9].value.invertStrToDouble(ref isAvailable);
+            tempClass.n3 = items[10].value.invertStrToDouble(ref isAvailable);
             tempClass.barType3 = (SteelBarType)items[11].selectedIndex;
             if (tempClass.barType3 == SteelBarType.UserDefine)
             {
-                tempClass.fy3 = items[12].value.invertStrToDouble(ref temp);
+                tempClass.fy3 = items[12].value.invertStrToDouble(ref isAvailable);
             }
         }
 
         // A format error only warns; the calculation still runs on the values already parsed.
-        if (!temp)
+        if (!isAvailable)
         {
             new AlertContainer("有数据格式错误\n自动处理为正常值", true);
         }

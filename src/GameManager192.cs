@@ -173,15 +173,15 @@ IReturnCtrl, IHelpCtrl, ISetCtrl, ISaveCtrl, ICalculateCtrl, IExtendCtrl
         EqaulAreaForRS tempClass = new EqaulAreaForRS();
 
         // Assignment
-        bool temp = true;
+        bool isAvailable = true;
         // One shared flag records whether any of the four fields failed to parse.
-        tempClass.d1 = items[0].value.invertStrToDouble(ref temp);
-        tempClass.n1 = items[1].value.invertStrToDouble(ref temp);
-        tempClass.d2 = items[2].value.invertStrToDouble(ref temp);
-        tempClass.n2 = items[3].value.invertStrToDouble(ref temp);
+        tempClass.d1 = items[0].value.invertStrToDouble(ref isAvailable);
+        tempClass.n1 = items[1].value.invertStrToDouble(ref isAvailable);
+        tempClass.d2 = items[2].value.invertStrToDouble(ref isAvailable);
+        tempClass.n2 = items[3].value.invertStrToDouble(ref isAvailable);
 
         // The data format error has occurred
-        if (!temp)
+        if (!isAvailable)
         {
             new AlertContainer("有数据格式错误\n自动处理为正常值", true);
         }

@@ -180,25 +180,25 @@ IReturnCtrl, IHelpCtrl, ISetCtrl, ISaveCtrl, ICalculateCtrl, IExtendCtrl
         SpacingForRS tempClass = new SpacingForRS();
 
         // Assignment
-        bool temp = true;
-        tempClass.d1 = items[0].value.invertStrToDouble(ref temp);
-        tempClass.s1 = items[1].value.invertStrToDouble(ref temp);
+        bool isAvailable = true;
+        tempClass.d1 = items[0].value.invertStrToDouble(ref isAvailable);
+        tempClass.s1 = items[1].value.invertStrToDouble(ref isAvailable);
         tempClass.barType1 = (SteelBarType)items[2].selectedIndex;  // Monitoring drop-down box changes, and you need to update a method
         // The fy value is read only for the UserDefine grade; other grades keep the SpacingForRS
         // default.
         if (tempClass.barType1 == SteelBarType.UserDefine)
         {
-            tempClass.fy1 = items[3].value.invertStrToDouble(ref temp);
+            tempClass.fy1 = items[3].value.invertStrToDouble(ref isAvailable);
         }
-        tempClass.d2 = items[4].value.invertStrToDouble(ref temp);
+        tempClass.d2 = items[4].value.invertStrToDouble(ref isAvailable);
         tempClass.barType2 = (SteelBarType)items[5].selectedIndex;
         if (tempClass.barType2 == SteelBarType.UserDefine)
         {
-            tempClass.fy2 = items[6].value.invertStrToDouble(ref temp);
+            tempClass.fy2 = items[6].value.invertStrToDouble(ref isAvailable);
         }
 
         // A format error only warns; the calculation still runs on the values already parsed.
-        if (!temp)
+        if (!isAvailable)
         {
             new AlertContainer("有数据格式错误\n自动处理为正常值", true);
         }

@@ -46,11 +46,11 @@ public class GameManagerHelper : MonoBehaviour
     {
         // ScriptName must be set before the scene loads and name a Component type that
         // Type.GetType can find; it is read only here, once per Awake.
-        Component o = gameObject.AddComponent(Type.GetType(ScriptName));
+        Component pageScript = gameObject.AddComponent(Type.GetType(ScriptName));
         // The page script may implement either, both or neither interface; a null here disables
         // that handler.
-        autoSaveCtrl = o as InterfaceClass.IAutoSaveCtrl;
-        returnCtrl = o as InterfaceClass.IReturnCtrl;
+        autoSaveCtrl = pageScript as InterfaceClass.IAutoSaveCtrl;
+        returnCtrl = pageScript as InterfaceClass.IReturnCtrl;
     }
 
     void Update()
@@ -348,10 +348,10 @@ public class GameManager111 : MonoBehaviour,InterfaceClass.IReturnCtrl,
             return;
         }
         string str = string.Empty;
-        double x1 = 0;
-        // Unparsable input leaves x1 and N at 0, giving a zero result rather than an error; a
+        double inputValue = 0;
+        // Unparsable input leaves inputValue and N at 0, giving a zero result rather than an error; a
         // missing or non-numeric m attribute throws.
-        double.TryParse(items[17].value, out x1);
+        double.TryParse(items[17].value, out inputValue);
         switch (items[15].selectedIndex)
         {
             case 0:
@@ -360,7 +360,7 @@ public class GameManager111 : MonoBehaviour,InterfaceClass.IReturnCtrl,
                 double m = double.Parse(attributrs["m"].Value);
                 // Weight in kg = length × kg/m × count, e.g. 10 m × 0.617 × 5 = 30.85 kg = 0.03085
                 // t.
-                double M = x1 * m * N;
+                double M = inputValue * m * N;
                 double M1 = M / 1000;
                 str = "钢筋重量为\n" + Algorithm.MathTools.RoundStr(M, true) + "kg\n=" + Algorithm.MathTools.RoundStr(M1, true) + "吨";
                 break;
@@ -370,22 +370,22 @@ public class GameManager111 : MonoBehaviour,InterfaceClass.IReturnCtrl,
                 int i = items[16].selectedIndex + 1;
                 if (i == 1)
                 {
-                    str = Algorithm.SectionCalculation.slendernessRatioCalculateStr(i, x1, ix);
+                    str = Algorithm.SectionCalculation.slendernessRatioCalculateStr(i, inputValue, ix);
                 }
                 else
                 {
-                    str = Algorithm.SectionCalculation.slendernessRatioCalculateStr(i, x1, iy);
+                    str = Algorithm.SectionCalculation.slendernessRatioCalculateStr(i, inputValue, iy);
                 }
                 break;
             case 2:
                 int n = items[16].selectedIndex + 1;
                 if (n == 1)
                 {
-                    str = Algorithm.SectionCalculation.momentOfInertiaMoveCalculateStr(n, Ix, A, x1);
+                    str = Algorithm.SectionCalculation.momentOfInertiaMoveCalculateStr(n, Ix, A, inputValue);
                 }
                 else
                 {
-                    str = Algorithm.SectionCalculation.momentOfInertiaMoveCalculateStr(n, Iy, A, x1);
+                    str = Algorithm.SectionCalculation.momentOfInertiaMoveCalculateStr(n, Iy, A, inputValue);
                 }
                 break;
             default:
