@@ -6,8 +6,8 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// One test a page job, through the menu taps and the page's own inputs and buttons.
-    /// Expected numbers are worked by hand from GB50010-2010 (DESIGN.md §6).
+    /// One test a page, through the menu taps and the page's own inputs and buttons.
+    /// Expected numbers are worked by hand from GB50010-2010.
     /// </summary>
     public class PageTests
     {
