@@ -118,10 +118,10 @@ public class GameManager161 : MonoBehaviour,IReturnCtrl,IHelpCtrl,ISetCtrl,ISave
         string resultStr = string.Empty;
         ReinforcementBasicAnchorageLength reinforcementBasicAnchorageLength = new ReinforcementBasicAnchorageLength();
         //转换失败的数据统一当做无效数据处理
-        bool isError = true;
+        bool isAvailable = true;
 
         //钢筋外径
-        reinforcementBasicAnchorageLength.d = StaticFunctions.invertStrToDouble(items[0].value, ref isError);
+        reinforcementBasicAnchorageLength.d = StaticFunctions.invertStrToDouble(items[0].value, ref isAvailable);
         //钢筋直径及钢筋强度连续
         reinforcementBasicAnchorageLength.sizeType = (ReinforcementBasicAnchorageLength.SizeType)items[1].selectedIndex;
         //钢筋类型
@@ -131,7 +131,7 @@ public class GameManager161 : MonoBehaviour,IReturnCtrl,IHelpCtrl,ISetCtrl,ISave
         {
             // fy is only overwritten for a user-defined steel grade; otherwise the algorithm's own
             // value for the grade is kept.
-            reinforcementBasicAnchorageLength.fy = StaticFunctions.invertStrToDouble(items[3].value, ref isError);
+            reinforcementBasicAnchorageLength.fy = StaticFunctions.invertStrToDouble(items[3].value, ref isAvailable);
         }
         //混凝土类型，需要进行转换
         if (items[4].selectedIndex == 14)
@@ -145,11 +145,11 @@ public class GameManager161 : MonoBehaviour,IReturnCtrl,IHelpCtrl,ISetCtrl,ISave
         //混凝土抗拉设计强度（N/mm2）
         if (reinforcementBasicAnchorageLength.concreteType == ConcreteType.UserDefine)
         {
-            reinforcementBasicAnchorageLength.ft = StaticFunctions.invertStrToDouble(items[5].value, ref isError);
+            reinforcementBasicAnchorageLength.ft = StaticFunctions.invertStrToDouble(items[5].value, ref isAvailable);
         }           
 
         //数据处理
-        if (!isError)
+        if (!isAvailable)
         {
             new AlertContainer("有数据格式错误\n自动处理为正常值", true);
         }

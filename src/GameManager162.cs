@@ -125,10 +125,10 @@ public class GameManager162 : MonoBehaviour,IReturnCtrl,IHelpCtrl,ISetCtrl,ISave
         string resultStr = string.Empty;
         ReinforementAnchorageLength reinforementAnchorageLength = new ReinforementAnchorageLength();
         //转换失败的数据统一当做无效数据处理
-        bool isError = true;
+        bool isAvailable = true;
 
         //钢筋外径
-        reinforementAnchorageLength.d = StaticFunctions.invertStrToDouble(items[0].value, ref isError);
+        reinforementAnchorageLength.d = StaticFunctions.invertStrToDouble(items[0].value, ref isAvailable);
         //抗震等级
         reinforementAnchorageLength.earthquakeType = (EarthquakeType)items[1].selectedIndex;
         //钢筋类型
@@ -136,7 +136,7 @@ public class GameManager162 : MonoBehaviour,IReturnCtrl,IHelpCtrl,ISetCtrl,ISave
         //钢筋抗拉设计强度（N/mm2）
         if (reinforementAnchorageLength.barType == SteelBarType.UserDefine)
         {
-            reinforementAnchorageLength.fy = StaticFunctions.invertStrToDouble(items[3].value, ref isError);
+            reinforementAnchorageLength.fy = StaticFunctions.invertStrToDouble(items[3].value, ref isAvailable);
         }
         //混凝土类型，需要进行转换
         if (items[4].selectedIndex == 14)
@@ -150,7 +150,7 @@ public class GameManager162 : MonoBehaviour,IReturnCtrl,IHelpCtrl,ISetCtrl,ISave
         //混凝土抗拉设计强度（N/mm2）
         if (reinforementAnchorageLength.concreteType == ConcreteType.UserDefine)
         {
-            reinforementAnchorageLength.ft = StaticFunctions.invertStrToDouble(items[5].value, ref isError);
+            reinforementAnchorageLength.ft = StaticFunctions.invertStrToDouble(items[5].value, ref isAvailable);
         }
         //钢筋表面环氧树脂涂层
         if (items[6].selectedIndex == 0)
@@ -176,7 +176,7 @@ public class GameManager162 : MonoBehaviour,IReturnCtrl,IHelpCtrl,ISetCtrl,ISave
             reinforementAnchorageLength.isCSmall = true;
             // c is only read when the small-spacing option is chosen; otherwise the algorithm's
             // default c remains.
-            reinforementAnchorageLength.c = StaticFunctions.invertStrToDouble(items[9].value, ref isError);
+            reinforementAnchorageLength.c = StaticFunctions.invertStrToDouble(items[9].value, ref isAvailable);
         }
         else
         {
@@ -184,7 +184,7 @@ public class GameManager162 : MonoBehaviour,IReturnCtrl,IHelpCtrl,ISetCtrl,ISave
         }
 
         //数据处理
-        if (!isError)
+        if (!isAvailable)
         {
             new AlertContainer("有数据格式错误\n自动处理为正常值", true);
         }
