@@ -245,8 +245,8 @@ IReturnCtrl, IHelpCtrl, ISetCtrl, ISaveCtrl, ICalculateCtrl, IExtendCtrl
     {
         Transform mainContainer = GameObject.Find("Canvas/MainContainer").transform;
         InputField input = mainContainer.Find("ScrollRect2/Content/Input").GetComponent<InputField>();
-        GameObject ScrollRect = mainContainer.Find("ScrollRect").gameObject;
-        GameObject ScrollRect2 = mainContainer.Find("ScrollRect2").gameObject;
+        GameObject scrollRect = mainContainer.Find("ScrollRect").gameObject;
+        GameObject scrollRect2 = mainContainer.Find("ScrollRect2").gameObject;
         GameObject calBtn = mainContainer.Find("CalculateBtn").gameObject;
         Image extendImage = mainContainer.Find("BottomContainer/Button/Image").GetComponent<Image>();
 
@@ -255,8 +255,8 @@ IReturnCtrl, IHelpCtrl, ISetCtrl, ISaveCtrl, ICalculateCtrl, IExtendCtrl
             // Mode must change before calculateBtnClicked so that Return takes the collapse path
             // while the expanded view shows.
             mode = SceneMode.BigResultOutput;
-            ScrollRect.SetActive(false);
-            ScrollRect2.SetActive(true);
+            scrollRect.SetActive(false);
+            scrollRect2.SetActive(true);
             input.gameObject.SetActive(true);
             extendImage.sprite = "Pics/UIPics/ShrinkBtnImage".getSpriteInResources();
             // Calculation
@@ -267,8 +267,8 @@ IReturnCtrl, IHelpCtrl, ISetCtrl, ISaveCtrl, ICalculateCtrl, IExtendCtrl
         else
         {
             mode = SceneMode.InputData;
-            ScrollRect.SetActive(true);
-            ScrollRect2.SetActive(false);
+            scrollRect.SetActive(true);
+            scrollRect2.SetActive(false);
             input.gameObject.SetActive(false);
             extendImage.sprite = "Pics/UIPics/ExtendBtnImage".getSpriteInResources();
             //Improve readability operation
